@@ -148,6 +148,8 @@ namespace UnityEngine
                     field.SetValue(target, CopyValue(field.GetValue(source), map));
         }
 
+        // References into the cloned tree point to the clones, outside ones stay; serializable
+        // plain data (lists included) is copied, never shared.
         static object CopyValue(object value, Dictionary<object, object> map)
         {
             if (value is Object obj)
@@ -157,13 +159,6 @@ namespace UnityEngine
                 Array copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
                 for (int i = 0; i < array.Length; i++)
                     copy.SetValue(CopyValue(array.GetValue(i), map), i);
-                return copy;
-            }
-            if (value is IList list && value.GetType().IsGenericType)
-            {
-                var copy = (IList)Activator.CreateInstance(value.GetType());
-                foreach (object item in list)
-                    copy.Add(CopyValue(item, map));
                 return copy;
             }
             if (value != null && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false) && !(value is string))

@@ -51,11 +51,17 @@ static class Host
             GameLoop.Step();
     }
 
-    public static Unit Spawn(float distance, float health, params string[] names)
+    /// <summary>Ends the previous test's battle, so its units no longer act.</summary>
+    public static void ClearUnits()
     {
-        _ = Log;
-        return Game.SpawnBattle(names, distance, health);
+        foreach (Unit unit in Resources.FindObjectsOfTypeAll(typeof(Unit)))
+            if (unit.transform.parent == null)
+                UnityEngine.Object.Destroy(unit.gameObject);
     }
+
+    public static GameObject Pooled(string key) => MyPool.GetObject(key);
+
+    public static Unit Spawn(float distance, float health, params string[] names) => Game.SpawnBattle(names, distance, health);
 
     public static Unit Spawn(params string[] names) => Spawn(10f, 100f, names);
 }

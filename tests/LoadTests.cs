@@ -4,7 +4,6 @@ using DM;
 using Landfall.TABS;
 using UnityEngine;
 using Xunit;
-using MyPool = SLMA.UPool.MyPool;
 
 public class LoadTests
 {
@@ -47,7 +46,7 @@ public class LoadTests
         LandfallContentDatabase db = ContentDatabase.Instance().LandfallContentDatabase;
         foreach (var (key, id, component) in Items)
         {
-            GameObject pooled = MyPool.GetObject(key);
+            GameObject pooled = Host.Pooled(key);
             Assert.Same(pooled, db.items[id]);
             Assert.Equal(key, pooled.name);
             Assert.False(pooled.transform.parent.gameObject.activeSelf);

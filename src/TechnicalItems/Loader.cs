@@ -547,7 +547,7 @@ public class SwapDistanceHalf : MonoBehaviour
                 WeaponSwap(true);
                 swapped = true;
             }
-            else if (Vector3.Distance(unit.data.mainRig.position, unit.data.targetData.mainRig.position) > hp && swapped)
+            else if (unit.data.health > hp && swapped)
             {
                 WeaponSwap(false);
                 swapped = false;
