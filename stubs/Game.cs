@@ -234,7 +234,7 @@ namespace Landfall.TABS
 
     public static class SoundEffectVariations
     {
-        public enum MaterialType { Nothing, Metal, Wood }
+        public enum MaterialType { Nothing }
     }
 
     public class SoundPlayer

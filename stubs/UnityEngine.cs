@@ -10,7 +10,7 @@ using System.Reflection;
 namespace UnityEngine
 {
     public enum HideFlags { None = 0, DontSave = 52 }
-    public enum FilterMode { Point, Bilinear }
+    public enum FilterMode { Point }
 
     public struct Vector3
     {
@@ -40,7 +40,6 @@ namespace UnityEngine
         public float x, y, z, w;
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
         public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
-        public override string ToString() => $"({x}, {y}, {z}, {w})";
     }
 
     public struct Rect
@@ -413,8 +412,6 @@ namespace UnityEngine
         // Width and height are read from the PNG header (big-endian, bytes 16 to 23).
         public bool LoadImage(byte[] data)
         {
-            if (data.Length < 24)
-                return false;
             width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
             height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
             return true;
