@@ -7,8 +7,6 @@ public class AbilitiesTests
 {
     public AbilitiesTests() => Host.ClearUnits();
 
-    static GameObject Weapon(Unit unit, string name) => unit.transform.FindChild(name + "(Clone)").gameObject;
-
     static EventCondition Condition(string key) => Host.Pooled(key).GetComponent<ConditionalEvent>().events[0].conditions[0];
 
     [Fact]
@@ -51,7 +49,7 @@ public class AbilitiesTests
         Unit near = Host.Spawn(45f, 100f, "Bow", "shogunSword", "WeaponDoubledRange");
         Unit far = Host.Spawn(47f, 100f, "Bow", "shogunSword", "WeaponDoubledRange");
         Host.Step(2);
-        Assert.Equal((40f, 6f), (Weapon(near, "Bow").GetComponent<Weapon>().maxRange, Weapon(near, "shogunSword").GetComponent<Weapon>().maxRange));
+        Assert.Equal((40f, 6f), (Host.Worn(near, "Bow").GetComponent<Weapon>().maxRange, Host.Worn(near, "shogunSword").GetComponent<Weapon>().maxRange));
         Assert.Equal(46f, near.m_PreferedDistance);
         Assert.True(near.attackCount > 0);
         Assert.Same(near.data.targetData.mainRig, near.attackTarget);
@@ -62,15 +60,15 @@ public class AbilitiesTests
     public void MeleeAddDashCopiesTheShogunDashAndNeverDoublesIt()
     {
         Unit with = Host.Spawn("shogunSword", "MeleeAddDash");
-        Weapon(with, "shogunSword").GetComponent<WeaponForceAnimation>().force = 0f;
+        Host.Worn(with, "shogunSword").GetComponent<WeaponForceAnimation>().force = 0f;
         Unit without = Host.Spawn("shogunSword", "MeleeAddDash");
-        MeleeWeapon sword = Weapon(without, "shogunSword").GetComponent<MeleeWeapon>();
+        MeleeWeapon sword = Host.Worn(without, "shogunSword").GetComponent<MeleeWeapon>();
         Object.Destroy(sword.GetComponent<WeaponForceAnimation>());
         sword.attackEffects = new AttackEffect[0];
         Host.Step();
         foreach (Unit unit in new[] { with, without })
         {
-            WeaponForceAnimation dash = Assert.Single(Weapon(unit, "shogunSword").GetComponentsInChildren<WeaponForceAnimation>());
+            WeaponForceAnimation dash = Assert.Single(Host.Worn(unit, "shogunSword").GetComponentsInChildren<WeaponForceAnimation>());
             Assert.Equal((30f, new Vector3(0f, 0f, 1f)), (dash.force, dash.direction));
         }
         Assert.IsType<WeaponForceAnimation>(Assert.Single(sword.attackEffects));
@@ -81,19 +79,19 @@ public class AbilitiesTests
     {
         Unit unit = Host.Spawn("Bow", "shogunSword", "MeleeAddDissarm", "MeleeAddBlink");
         Host.Step();
-        GameObject sword = Weapon(unit, "shogunSword");
+        GameObject sword = Host.Worn(unit, "shogunSword");
         Assert.NotNull(sword.GetComponent<MeleeWeaponDissarm>());
         Assert.IsType<BlinkDagger>(sword.GetComponent<MeleeWeapon>().attackEffects.Last());
-        Assert.Null(Weapon(unit, "Bow").GetComponent<MeleeWeaponDissarm>());
-        Assert.Null(Weapon(unit, "Bow").GetComponent<BlinkDagger>());
+        Assert.Null(Host.Worn(unit, "Bow").GetComponent<MeleeWeaponDissarm>());
+        Assert.Null(Host.Worn(unit, "Bow").GetComponent<BlinkDagger>());
     }
 
     static void AssertHolding(Unit unit, string shown, string hidden)
     {
-        Assert.Equal(Vector3.one, Weapon(unit, shown).transform.localScale);
-        Assert.Equal(Vector3.zero, Weapon(unit, hidden).transform.localScale);
-        Assert.Same(Weapon(unit, shown).GetComponent<Weapon>(), unit.data.weaponHandler.rightWeapon);
-        Assert.Same(Weapon(unit, shown).GetComponent<Holdable>(), unit.holdingHandler.rightObject);
+        Assert.Equal(Vector3.one, Host.Worn(unit, shown).transform.localScale);
+        Assert.Equal(Vector3.zero, Host.Worn(unit, hidden).transform.localScale);
+        Assert.Same(Host.Worn(unit, shown).GetComponent<Weapon>(), unit.data.weaponHandler.rightWeapon);
+        Assert.Same(Host.Worn(unit, shown).GetComponent<Holdable>(), unit.holdingHandler.rightObject);
     }
 
     [Fact]
@@ -182,7 +180,7 @@ public class AbilitiesTests
         Assert.All(Host.Pooled("AdaptiveSenseiBurstThrow").GetComponentsInChildren<ParticleSystem>(), p => Assert.Equal(1.6f, p.startSize));
         Unit unit = Host.Spawn("Bow", "AdaptivePirateQueenThrow", "AdaptiveSenseiBurstThrow");
         Host.Step();
-        GameObject arrow = Weapon(unit, "Bow").GetComponent<RangeWeapon>().ObjectToSpawn;
+        GameObject arrow = Host.Worn(unit, "Bow").GetComponent<RangeWeapon>().ObjectToSpawn;
         Assert.All(unit.GetComponentsInChildren<SpawnObject>(), s => Assert.Same(arrow, s.objectToSpawn));
         Color paint = arrow.GetComponent<MeshRenderer>().material.color;
         GameObject burst = unit.transform.FindChild("AdaptiveSenseiBurstThrow(Clone)").gameObject;

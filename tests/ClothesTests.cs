@@ -7,8 +7,6 @@ public class ClothesTests
 {
     public ClothesTests() => Host.ClearUnits();
 
-    static GameObject Weapon(Unit unit, string name) => unit.transform.FindChild(name + "(Clone)").gameObject;
-
     [Fact]
     public void SkinChangesCopiesThePartMaterialOntoTheUnitEveryFrame()
     {
@@ -23,7 +21,7 @@ public class ClothesTests
         Assert.Equal("ScarfCloth", unit.GetComponentInChildren<RiderHolder>().riders[0].transform.FindChild("Body").GetComponent<SkinnedMeshRenderer>().material.name);
         Host.Step();
         Assert.NotSame(first, body.materials[0]);
-        Assert.Equal("Steel", Weapon(unit, "shogunSword").GetComponentInChildren<SkinnedMeshRenderer>().material.name);
+        Assert.Equal("Steel", Host.Worn(unit, "shogunSword").GetComponentInChildren<SkinnedMeshRenderer>().material.name);
     }
 
     [Fact]
@@ -66,9 +64,9 @@ public class ClothesTests
     {
         Unit unit = Host.Spawn("Bow", "shogunSword", item);
         Host.Step();
-        Vector3 scaled = Weapon(unit, right ? "Bow" : "shogunSword").transform.localScale;
+        Vector3 scaled = Host.Worn(unit, right ? "Bow" : "shogunSword").transform.localScale;
         Assert.Equal((x, y, z), (scaled.x, scaled.y, scaled.z));
-        Assert.Equal(Vector3.one, Weapon(unit, right ? "shogunSword" : "Bow").transform.localScale);
+        Assert.Equal(Vector3.one, Host.Worn(unit, right ? "shogunSword" : "Bow").transform.localScale);
         Transform worn = unit.transform.FindChild(item + "(Clone)");
         Assert.Equal(new[] { "Scarf" }, worn.GetComponentsInChildren<SkinnedMeshRenderer>().Select(r => r.gameObject.name));
     }
@@ -80,7 +78,7 @@ public class ClothesTests
     {
         Unit unit = Host.Spawn(right, left, item);
         Host.Step();
-        GameObject bow = Weapon(unit, "Bow");
+        GameObject bow = Host.Worn(unit, "Bow");
         Assert.Empty(bow.GetComponentsInChildren<ParticleSystem>());
         Assert.Empty(bow.GetComponentsInChildren<ParticleSystemRenderer>());
     }
@@ -90,10 +88,10 @@ public class ClothesTests
     {
         Unit unit = Host.Spawn("Bow", "shogunSword", "RemoveRightWProj", "RemoveLeftWProj");
         Host.Step();
-        RangeWeapon bow = Weapon(unit, "Bow").GetComponent<RangeWeapon>();
+        RangeWeapon bow = Host.Worn(unit, "Bow").GetComponent<RangeWeapon>();
         Assert.Null(bow.ObjectToSpawn);
         Assert.Null(bow.unitToSpawn);
-        Assert.Single(Weapon(unit, "shogunSword").GetComponent<MeleeWeapon>().attackEffects);
+        Assert.Single(Host.Worn(unit, "shogunSword").GetComponent<MeleeWeapon>().attackEffects);
     }
 
     [Fact]

@@ -59,6 +59,9 @@ static class Host
                 UnityEngine.Object.Destroy(unit.gameObject);
     }
 
+    /// <summary>The copy of the named content that a unit wears or holds.</summary>
+    public static GameObject Worn(Unit unit, string name) => unit.transform.FindChild(name + "(Clone)").gameObject;
+
     public static GameObject Pooled(string key) => MyPool.GetObject(key);
 
     public static Unit Spawn(float distance, float health, params string[] names) => Game.SpawnBattle(names, distance, health);
