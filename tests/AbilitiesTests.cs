@@ -183,7 +183,7 @@ public class AbilitiesTests
         GameObject arrow = Host.Worn(unit, "Bow").GetComponent<RangeWeapon>().ObjectToSpawn;
         Assert.All(unit.GetComponentsInChildren<SpawnObject>(), s => Assert.Same(arrow, s.objectToSpawn));
         Color paint = arrow.GetComponent<MeshRenderer>().material.color;
-        GameObject burst = unit.transform.FindChild("AdaptiveSenseiBurstThrow(Clone)").gameObject;
+        GameObject burst = Host.Worn(unit, "AdaptiveSenseiBurstThrow");
         Assert.Equal(paint, burst.GetComponentInChildren<ParticleSystem>().startColor);
         Assert.Equal(paint, burst.GetComponentInChildren<ParticleSystemRenderer>().material.color);
         Assert.Equal(paint, burst.GetComponentInChildren<ParticleSystemRenderer>().trailMaterial.color);

@@ -12,7 +12,7 @@ public class ClothesTests
     {
         Unit unit = Host.Spawn("shogunSword", "SkinChanges");
         Host.Step();
-        GameObject part = unit.transform.FindChild("SkinChanges(Clone)").gameObject;
+        GameObject part = Host.Worn(unit, "SkinChanges");
         Assert.All(part.GetComponentsInChildren<SkinnedMeshRenderer>(), r => Assert.Null(r.sharedMesh));
         SkinnedMeshRenderer body = unit.transform.FindChild("Body").GetComponent<SkinnedMeshRenderer>();
         Material first = body.materials[0];
@@ -67,7 +67,7 @@ public class ClothesTests
         Vector3 scaled = Host.Worn(unit, right ? "Bow" : "shogunSword").transform.localScale;
         Assert.Equal((x, y, z), (scaled.x, scaled.y, scaled.z));
         Assert.Equal(Vector3.one, Host.Worn(unit, right ? "shogunSword" : "Bow").transform.localScale);
-        Transform worn = unit.transform.FindChild(item + "(Clone)");
+        GameObject worn = Host.Worn(unit, item);
         Assert.Equal(new[] { "Scarf" }, worn.GetComponentsInChildren<SkinnedMeshRenderer>().Select(r => r.gameObject.name));
     }
 
