@@ -110,7 +110,8 @@ public class SkinnedChanges : MonoBehaviour
         {
             SkinnedMeshRenderer[] unitSkinned = unit.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
             // Each frame this builds a new Material per slot from the part's first material, so
-            // one renderer with 3 slots gets 3 fresh copies every Update.
+            // one renderer with 3 slots gets 3 fresh copies every Update; the copies they replace
+            // are destroyed.
             foreach (SkinnedMeshRenderer Skinned in unitSkinned)
             {
                 if (!Skinned.gameObject.GetComponentInParent<PropItem>() &&
@@ -120,7 +121,10 @@ public class SkinnedChanges : MonoBehaviour
                 {
                     List<Material> materials = new List<Material>();
                     foreach (Material material in Skinned.materials)
+                    {
                         materials.Add(new Material(curMat));
+                        Destroy(material);
+                    }
                     Skinned.materials = materials.ToArray();
                 }
             }

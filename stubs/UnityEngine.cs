@@ -381,8 +381,22 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public Material[] materials = new Material[1];
-        public Material material { get => materials[0]; set => materials[0] = value; }
+        public Material[] sharedMaterials = new Material[1];
+
+        // As in the engine, reading materials first copies each material that another renderer
+        // also holds, so the materials handed out are this renderer's own.
+        public Material[] materials
+        {
+            get
+            {
+                for (int i = 0; i < sharedMaterials.Length; i++)
+                    if (sharedMaterials[i] && live.OfType<Renderer>().Any(r => r != this && r.sharedMaterials.Contains(sharedMaterials[i])))
+                        sharedMaterials[i] = new Material(sharedMaterials[i]);
+                return (Material[])sharedMaterials.Clone();
+            }
+            set => sharedMaterials = (Material[])value.Clone();
+        }
+        public Material material { get => materials[0]; set => sharedMaterials[0] = value; }
     }
 
     public class MeshRenderer : Renderer { }

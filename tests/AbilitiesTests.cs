@@ -111,6 +111,12 @@ public class AbilitiesTests
         unit.data.targetData.transform.position = new Vector3(0f, 0f, 6f);
         Host.Step();
         AssertHolding(unit, "Bow", "shogunSword");
+
+        // A unit with one weapon keeps holding it.
+        Unit single = Host.Spawn(3f, 100f, "Bow", "WeaponSwapWhenTargetDistance");
+        Host.Step(2);
+        Assert.Same(Host.Worn(single, "Bow").GetComponent<Weapon>(), single.data.weaponHandler.rightWeapon);
+        Assert.Equal(Vector3.one, Host.Worn(single, "Bow").transform.localScale);
     }
 
     [Fact]
@@ -125,6 +131,13 @@ public class AbilitiesTests
         unit.data.health = 100f;
         Host.Step();
         AssertHolding(unit, "Bow", "shogunSword");
+
+        // A unit with no weapon still reaches the swap, which plays the equip sound.
+        SoundPlayer sounds = ServiceLocator.GetService<SoundPlayer>();
+        int played = sounds.played.Count;
+        Host.Spawn(80f, 40f, "WeaponSwapWhenBelowHalf");
+        Host.Step(2);
+        Assert.Equal(played + 1, sounds.played.Count);
     }
 
     [Fact]
@@ -187,6 +200,9 @@ public class AbilitiesTests
         Assert.Equal(paint, burst.GetComponentInChildren<ParticleSystem>().startColor);
         Assert.Equal(paint, burst.GetComponentInChildren<ParticleSystemRenderer>().material.color);
         Assert.Equal(paint, burst.GetComponentInChildren<ParticleSystemRenderer>().trailMaterial.color);
+        int materials = Resources.FindObjectsOfTypeAll(typeof(Material)).Length;
+        Host.Step();
+        Assert.Equal(materials, Resources.FindObjectsOfTypeAll(typeof(Material)).Length);
 
         Unit unarmed = Host.Spawn("shogunSword", "AdaptivePirateQueenThrow", "AdaptiveSenseiBurstThrow");
         Host.Step();

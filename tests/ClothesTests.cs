@@ -19,8 +19,10 @@ public class ClothesTests
         Assert.All(body.materials, m => Assert.Equal("ScarfCloth", m.name));
         Assert.NotSame(part.GetComponentInChildren<SkinnedMeshRenderer>().material, first);
         Assert.Equal("ScarfCloth", unit.GetComponentInChildren<RiderHolder>().riders[0].transform.FindChild("Body").GetComponent<SkinnedMeshRenderer>().material.name);
+        int materials = Resources.FindObjectsOfTypeAll(typeof(Material)).Length;
         Host.Step();
         Assert.NotSame(first, body.materials[0]);
+        Assert.Equal(materials, Resources.FindObjectsOfTypeAll(typeof(Material)).Length);
         Assert.Equal("Steel", Host.Worn(unit, "shogunSword").GetComponentInChildren<SkinnedMeshRenderer>().material.name);
     }
 

@@ -204,6 +204,13 @@ public class AdaptiveBurst : MonoBehaviour
     private void Start()
     {
         unit = gameObject.transform.root.gameObject.GetComponentInChildren<Unit>();
+        foreach (ParticleSystemRenderer render in GetComponentsInChildren<ParticleSystemRenderer>())
+        {
+            // New materials are created once, so the tint does not change the shared material
+            // used by other objects.
+            render.material = new Material(render.material);
+            render.trailMaterial = new Material(render.trailMaterial);
+        }
     }
     private void Update()
     {
@@ -220,10 +227,8 @@ public class AdaptiveBurst : MonoBehaviour
                 part.startColor = color;
             foreach (ParticleSystemRenderer render in GetComponentsInChildren<ParticleSystemRenderer>())
             {
-                // New materials are created so the tint does not change the shared material used
-                // by other objects; this allocates two materials per renderer every frame.
-                render.material = new Material(render.material) { color = color };
-                render.trailMaterial = new Material(render.trailMaterial) { color = color };
+                render.material.color = color;
+                render.trailMaterial.color = color;
             }
         }
     }
@@ -392,12 +397,12 @@ public class SwapDistanceBase : MonoBehaviour
         {
             // Covers the case where no item was held when Start ran; the objects are captured on
             // the first frame they exist.
-            if (!rightObject)
+            if (!rightObject && holdingHandler.rightObject)
             {
                 rightObject = holdingHandler.rightObject.gameObject;
                 rightObjectHoldable = holdingHandler.rightObject;
             }
-            if (!leftObject)
+            if (!leftObject && holdingHandler.leftObject)
             {
                 leftObject = holdingHandler.leftObject.gameObject;
                 leftObjectHoldable = holdingHandler.leftObject;
@@ -519,12 +524,12 @@ public class SwapDistanceHalf : MonoBehaviour
         float hp = unit.data.maxHealth * 0.5f;
         if (unit)
         {
-            if (!rightObject)
+            if (!rightObject && holdingHandler.rightObject)
             {
                 rightObject = holdingHandler.rightObject.gameObject;
                 rightObjectHoldable = holdingHandler.rightObject;
             }
-            if (!leftObject)
+            if (!leftObject && holdingHandler.leftObject)
             {
                 leftObject = holdingHandler.leftObject.gameObject;
                 leftObjectHoldable = holdingHandler.leftObject;
