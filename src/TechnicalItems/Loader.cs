@@ -47,9 +47,9 @@ namespace TechnicalItems
             foreach (GameObject instances in Resources.FindObjectsOfTypeAll(typeof(GameObject)) as GameObject[])
             {
                 // An object with both components is passed to both registration calls.
-                if ((bool)instances.GetComponent<SpecialAbility>())
+                if (instances.GetComponent<SpecialAbility>())
                     UManager.SetMovesItems(instances, ContentDB);
-                if ((bool)instances.GetComponent<PropItem>())
+                if (instances.GetComponent<PropItem>())
                     UManager.SetClothItems(instances, instances.GetComponent<CharacterItem>(), instances.GetComponent<PropItemData>(), ContentDB);
             }
             Debug.Log("Loaded TechnicalItems Successfully!");

@@ -391,18 +391,18 @@ namespace TechnicalItems
         /// </summary>
         public static void Init(LandfallContentDatabase db)
         {
-            comment = "----------------------------------------------------------------------------------------------------------------------------"; ;
+            comment = "----------------------------------------------------------------------------------------------------------------------------";
             comment = "Custom Clothes";
-            comment = "----------------------------------------------------------------------------------------------------------------------------"; ;
+            comment = "----------------------------------------------------------------------------------------------------------------------------";
             // Most clothes share this scarf as their template and all items share one icon, so
             // items differ only in the components the Set methods attach. The icon is decoded
             // again for every call.
             MyPool.AddObject("SkinChanges", (GameObject)SLMALoader.SDic["clothes"]["Ancient_Scarf001"], true, HideFlags.DontSave, CustomSprite.Image2Sprite("icon_technicalitems.png"), 10101008, true);
             // This template must contain an EyeSpawner, because SetClothItems reads its eyeObject.
             MyPool.AddObject("AlwaysOpenedEyes", (GameObject)SLMALoader.SDic["clothes"]["SpawnEyes_DarkPeasant"], true, HideFlags.DontSave, CustomSprite.Image2Sprite("icon_technicalitems.png"), 10101009, true);
-            comment = "----------------------------------------------------------------------------------------------------------------------------"; ;
+            comment = "----------------------------------------------------------------------------------------------------------------------------";
             comment = "Right Weapons";
-            comment = "----------------------------------------------------------------------------------------------------------------------------"; ;
+            comment = "----------------------------------------------------------------------------------------------------------------------------";
             MyPool.AddObject("FlipRightW", (GameObject)SLMALoader.SDic["clothes"]["Ancient_Scarf001"], true, HideFlags.DontSave, CustomSprite.Image2Sprite("icon_technicalitems.png"), 10101010, true);
             MyPool.AddObject("DoublesScaleRightW", (GameObject)SLMALoader.SDic["clothes"]["Ancient_Scarf001"], true, HideFlags.DontSave, CustomSprite.Image2Sprite("icon_technicalitems.png"), 10101011, true);
             MyPool.AddObject("HalfesScaleRightW", (GameObject)SLMALoader.SDic["clothes"]["Ancient_Scarf001"], true, HideFlags.DontSave, CustomSprite.Image2Sprite("icon_technicalitems.png"), 10101012, true);
@@ -415,9 +415,9 @@ namespace TechnicalItems
             MyPool.AddObject("HalfesScaleRightWY", (GameObject)SLMALoader.SDic["clothes"]["Ancient_Scarf001"], true, HideFlags.DontSave, CustomSprite.Image2Sprite("icon_technicalitems.png"), 40101014, true);
             MyPool.AddObject("DoublesScaleRightWZ", (GameObject)SLMALoader.SDic["clothes"]["Ancient_Scarf001"], true, HideFlags.DontSave, CustomSprite.Image2Sprite("icon_technicalitems.png"), 40101015, true);
             MyPool.AddObject("HalfesScaleRightWZ", (GameObject)SLMALoader.SDic["clothes"]["Ancient_Scarf001"], true, HideFlags.DontSave, CustomSprite.Image2Sprite("icon_technicalitems.png"), 40101016, true);
-            comment = "----------------------------------------------------------------------------------------------------------------------------"; ;
+            comment = "----------------------------------------------------------------------------------------------------------------------------";
             comment = "Left Weapons";
-            comment = "----------------------------------------------------------------------------------------------------------------------------"; ;
+            comment = "----------------------------------------------------------------------------------------------------------------------------";
             MyPool.AddObject("FlipLeftW", (GameObject)SLMALoader.SDic["clothes"]["Ancient_Scarf001"], true, HideFlags.DontSave, CustomSprite.Image2Sprite("icon_technicalitems.png"), 20202020, true);
             MyPool.AddObject("DoublesScaleLeftW", (GameObject)SLMALoader.SDic["clothes"]["Ancient_Scarf001"], true, HideFlags.DontSave, CustomSprite.Image2Sprite("icon_technicalitems.png"), 20202021, true);
             MyPool.AddObject("HalfesScaleLeftW", (GameObject)SLMALoader.SDic["clothes"]["Ancient_Scarf001"], true, HideFlags.DontSave, CustomSprite.Image2Sprite("icon_technicalitems.png"), 20202022, true);
@@ -430,9 +430,9 @@ namespace TechnicalItems
             MyPool.AddObject("HalfesScaleLeftWY", (GameObject)SLMALoader.SDic["clothes"]["Ancient_Scarf001"], true, HideFlags.DontSave, CustomSprite.Image2Sprite("icon_technicalitems.png"), 50101014, true);
             MyPool.AddObject("DoublesScaleLeftWZ", (GameObject)SLMALoader.SDic["clothes"]["Ancient_Scarf001"], true, HideFlags.DontSave, CustomSprite.Image2Sprite("icon_technicalitems.png"), 50101015, true);
             MyPool.AddObject("HalfesScaleLeftWZ", (GameObject)SLMALoader.SDic["clothes"]["Ancient_Scarf001"], true, HideFlags.DontSave, CustomSprite.Image2Sprite("icon_technicalitems.png"), 50101016, true);
-            comment = "----------------------------------------------------------------------------------------------------------------------------"; ;
+            comment = "----------------------------------------------------------------------------------------------------------------------------";
             comment = "Technical Abilities";
-            comment = "----------------------------------------------------------------------------------------------------------------------------"; ;
+            comment = "----------------------------------------------------------------------------------------------------------------------------";
             // "Head_up" serves as the base for abilities that need no spawner or event, since
             // their behaviour comes only from the added component.
             MyPool.AddObject("StandStill", (GameObject)SLMALoader.SDic["moves"]["Head_up"], true, HideFlags.DontSave, CustomSprite.Image2Sprite("icon_technicalitems.png"), 30303020, true);
