@@ -11,16 +11,16 @@ public class WeaponRangeDoubler : MonoBehaviour
     {
         unit = gameObject.transform.root.gameObject.GetComponentInChildren<Unit>();
         weapons = unit.GetComponentsInChildren<Weapon>();
-        float point = 0f;
+        float totalRange = 0f;
         foreach (Weapon weapon in weapons)
         {
             weapon.maxRange *= 2;
-            point += weapon.maxRange;
+            totalRange += weapon.maxRange;
             unit.api.UpdateECSValues();
         }
         // The preferred distance is the sum of the doubled ranges, so two weapons of range 5 and
         // 10 give 10 + 20 = 30.
-        unit.m_PreferedDistance = point;
+        unit.m_PreferedDistance = totalRange;
     }
     void Update()
     {
@@ -51,24 +51,24 @@ public class FusionMechanic : MonoBehaviour
         if (unit && rider) MirrorRigs(rider, unit);
     }
 
-    void MirrorRigs(Unit unit, Unit target)
+    void MirrorRigs(Unit follower, Unit target)
     {
-        Rigidbody[] unitRigs = unit.data.allRigs.AllRigs;
+        Rigidbody[] followerRigs = follower.data.allRigs.AllRigs;
         Rigidbody[] targetRigs = target.data.allRigs.AllRigs;
-        for (int i = 0; i < unitRigs.Length; i++)
-            if (unitRigs.Length == targetRigs.Length)
+        for (int i = 0; i < followerRigs.Length; i++)
+            if (followerRigs.Length == targetRigs.Length)
             {
                 // Rigs are paired by index, so this only lines up when both units share the same
                 // rig order as well as the same count.
-                unitRigs[i].transform.position = targetRigs[i].transform.position;
-                unitRigs[i].transform.rotation = targetRigs[i].transform.rotation;
+                followerRigs[i].transform.position = targetRigs[i].transform.position;
+                followerRigs[i].transform.rotation = targetRigs[i].transform.rotation;
             }
             else
             {
                 // When the rig counts differ, only the main rig is moved onto the host's main rig
                 // and the limbs stay under physics.
-                unit.data.mainRig.position = target.data.mainRig.position;
-                unit.data.mainRig.rotation = target.data.mainRig.rotation;
+                follower.data.mainRig.position = target.data.mainRig.position;
+                follower.data.mainRig.rotation = target.data.mainRig.rotation;
             }
     }
 }

@@ -44,13 +44,13 @@ namespace TechnicalItems
             harmony.PatchAll();
             // FindObjectsOfTypeAll also returns assets and inactive prefabs, not just scene
             // objects, so every ability and prop prefab gets registered.
-            foreach (GameObject instances in Resources.FindObjectsOfTypeAll(typeof(GameObject)) as GameObject[])
+            foreach (GameObject instance in Resources.FindObjectsOfTypeAll(typeof(GameObject)) as GameObject[])
             {
                 // An object with both components is passed to both registration calls.
-                if (instances.GetComponent<SpecialAbility>())
-                    UManager.SetMovesItems(instances, ContentDB);
-                if (instances.GetComponent<PropItem>())
-                    UManager.SetClothItems(instances, instances.GetComponent<CharacterItem>(), instances.GetComponent<PropItemData>(), ContentDB);
+                if (instance.GetComponent<SpecialAbility>())
+                    UManager.SetMovesItems(instance, ContentDB);
+                if (instance.GetComponent<PropItem>())
+                    UManager.SetClothItems(instance, instance.GetComponent<CharacterItem>(), instance.GetComponent<PropItemData>(), ContentDB);
             }
             Debug.Log("Loaded TechnicalItems Successfully!");
         }
@@ -185,10 +185,10 @@ public class GetAndDeleteRider : MonoBehaviour
         // Takes the first rider only; the spawner is then set to produce that rider's unit type
         // before the rider itself is removed.
         var rider = gameObject.transform.root.gameObject.GetComponentInChildren<RiderHolder>().riders[0];
-        var enemyUnit = rider.GetComponentInChildren<Unit>().unitBlueprint;
+        var riderBlueprint = rider.GetComponentInChildren<Unit>().unitBlueprint;
         unitSpawner = gameObject.GetComponentInChildren<UnitSpawner>();
-        unitSpawner.unitBlueprint = enemyUnit;
-        unitSpawner.rangedUnitBlueprint = enemyUnit;
+        unitSpawner.unitBlueprint = riderBlueprint;
+        unitSpawner.rangedUnitBlueprint = riderBlueprint;
         Destroy(rider.gameObject);
     }
 }
@@ -473,9 +473,9 @@ public class SwapDistanceBase : MonoBehaviour
     /// Sets the local scale outright rather than multiplying, so a weapon hidden with zero scale
     /// can be restored to one.
     /// </summary>
-    public void Scaler(GameObject basedGameObject, Vector3 scale)
+    public void Scaler(GameObject scaledObject, Vector3 scale)
     {
-        basedGameObject.transform.localScale = scale;
+        scaledObject.transform.localScale = scale;
     }
 }
 public class SwapDistanceHalf : MonoBehaviour
@@ -590,9 +590,9 @@ public class SwapDistanceHalf : MonoBehaviour
             }
         }
     }
-    public void Scaler(GameObject basedGameObject, Vector3 scale)
+    public void Scaler(GameObject scaledObject, Vector3 scale)
     {
-        basedGameObject.transform.localScale = scale;
+        scaledObject.transform.localScale = scale;
     }
 }
 public class AddMeleeBlinks : MonoBehaviour
