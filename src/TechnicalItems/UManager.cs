@@ -18,8 +18,8 @@ namespace TechnicalItems
     public static class UManager
     {
         /// <summary>
-        /// Holds only section labels and divider lines. Init overwrites it in sequence, so after
-        /// Init it holds the last divider written.
+        /// Init writes section labels and divider lines into it in sequence, so after Init it
+        /// holds the last divider written; AddVanillaCompatibility later writes a note into it.
         /// </summary>
         public static string comment;
 
